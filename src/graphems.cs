@@ -815,6 +815,8 @@ namespace GraphEMS
 				// Both panes are cleared so the shared grid and combos are replaced by a script
 				// input and a text output. customInput and customOutput are the Names that getPS
 				// and formatResult look up.
+				splitContainer1.Panel2.Controls.Clear();
+				splitContainer1.Panel2.Controls.Add(splitContainer2);
 				splitContainer2.Panel1.Controls.Clear();
 				splitContainer2.Panel2.Controls.Clear();
 				
@@ -1506,12 +1508,13 @@ namespace GraphEMS
 		//feedback function
 		private void button1_Click(object sender, EventArgs e)
 		{
-			string sname = textBox1.Text;
-			string semail = textBox2.Text;
-			string ssubject= textBox3.Text;
-			string smessage = textBox4.Text;
-
-			SmtpClient sc = new SmtpClient("smtp.126.com");
+			sendFeedback(textBox1.Text, textBox2.Text, textBox3.Text, textBox4.Text);
+		}
+		//mail the feedback of this window's Feedback box or of the Feedback window
+		internal static void sendFeedback(string sname, string semail, string ssubject, string smessage)
+		{
+			//the server comes from system.net/mailSettings in App.config
+			SmtpClient sc = new SmtpClient();
 			sc.UseDefaultCredentials = false;
 			sc.DeliveryMethod = SmtpDeliveryMethod.Network;
 			sc.Credentials = new System.Net.NetworkCredential("feedback.sender@mail.example","<smtp-password>");
@@ -1532,7 +1535,7 @@ namespace GraphEMS
 			//Priority是邮件的优先级 
 			message.Priority = MailPriority.High; 
 			//发送邮件 
-			if (textBox1.Text == "" || textBox2.Text == "" || textBox3.Text == "" || textBox4.Text == "")
+			if (sname == "" || semail == "" || ssubject == "" || smessage == "")
 				MessageBox.Show("Please enter all of the feedback infomation!","Warning");
 			else
 			{
