@@ -86,7 +86,7 @@ namespace GraphEMS.Tests
 				grid.ClearSelection();
 				grid.Rows[1].Cells[0].Selected = true;
 				grid.Rows[1].Cells[3].Selected = true;
-				Window.Raise(grid, "OnKeyUp", new KeyEventArgs(Keys.Control | Keys.C));
+				Window.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.C));
 				Assert.Equal(new[] { "\tName\tSamAccountName\tPrimarySmtpAddress\tGrantSendOnBehalfTo", "\tBo\t\t\tAnn" }, Clipboard.GetText().Replace("\r", "").Split('\n'));
 			}
 		}
