@@ -1133,16 +1133,15 @@ namespace GraphEMS
 						string[] curRow = resultStringArray[row].Split(',');
 						DataRow drow = dt.NewRow();
 						// Format-Table prints a line of dashes under the header, so it lands at
-						// the start of the first record's first cell. The dashes are stripped from
-						// that cell only. Any '-' inside the first value of the first row is
-						// removed as well.
+						// the start of the first record's first cell. The dashes line is stripped
+						// from that cell only, and the value after it keeps its text.
 						if (row == 1) 
 						{
 							for(int cell = 0; cell < curRow.Length-1; cell++)
 							{
 								if(cell == 0)
 								{
-									drow[cell] = curRow[cell].Replace("-", "").Trim();
+									drow[cell] = curRow[cell].Trim().TrimStart('-', ' ').Trim();
 								}
 								else drow[cell] = curRow[cell].Trim();
 							}
