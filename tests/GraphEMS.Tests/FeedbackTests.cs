@@ -84,14 +84,20 @@ namespace GraphEMS.Tests
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 2525);
 			listener.Start();
-			using (Window window = new Window("{}"))
+			try
 			{
-				Fill(window.Form, "Ann", "ann@x.example", "", "Rows are great");
-				window.Get<Button>("button1").PerformClick();
-				Assert.Equal(new[] { "Please enter all of the feedback infomation!" }, window.Messages);
-				Assert.False(listener.Pending());
+				using (Window window = new Window("{}"))
+				{
+					Fill(window.Form, "Ann", "ann@x.example", "", "Rows are great");
+					window.Get<Button>("button1").PerformClick();
+					Assert.Equal(new[] { "Please enter all of the feedback infomation!" }, window.Messages);
+					Assert.False(listener.Pending());
+				}
 			}
-			listener.Stop();
+			finally
+			{
+				listener.Stop();
+			}
 		}
 		
 		[Fact]
