@@ -1169,6 +1169,7 @@ namespace GraphEMS
 					label.ForeColor = Color.Red;
 					label.Text = String.Format("There is No Result meet the shell!");
 					splitContainer2.Panel2.Controls.Add(label);
+					dataGridView1.DataSource = null;
 				}
 			}
 			else {
@@ -1293,6 +1294,7 @@ namespace GraphEMS
 					label.ForeColor = Color.Red;
 					label.Text = String.Format("\r\nError in script : {0}\r\n", ex.Message);
 					splitContainer2.Panel2.Controls.Add(label);
+					dataGridView1.DataSource = null;
 				}
 			}
 		}

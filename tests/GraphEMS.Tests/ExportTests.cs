@@ -8,7 +8,7 @@ namespace GraphEMS.Tests
 	public class ExportTests
 	{
 		private const string Organization = "{'Servers':[{'Name':'EX1','Databases':[{'Name':'DB1','Mailboxes':[" +
-			"{'Name':'Ann','PrimarySmtpAddress':'ann@x.example','GrantSendOnBehalfTo':['Bo','Cy']},{'Name':'Bo','GrantSendOnBehalfTo':['Ann']},{'Name':'Cy'}]}]}]}";
+			"{'Name':'Ann','PrimarySmtpAddress':'ann@x.example','GrantSendOnBehalfTo':['Bo','Cy']},{'Name':'Bo','GrantSendOnBehalfTo':['Ann']},{'Name':'Cy'}]}]}],'DistributionGroups':[{'Name':'G1','HiddenFromAddressListsEnabled':true}]}";
 		
 		private static Window Report()
 		{
@@ -73,6 +73,27 @@ namespace GraphEMS.Tests
 				window.Select("exporttocsv");
 				window.Select("exporttoxml");
 				Assert.Equal(new[] { "No data for exporting!", "No data for exporting!", "Can't export result for custom shell!", "Can't export result for custom shell!" }, window.Messages);
+				Assert.False(File.Exists(window.SaveAs));
+			}
+		}
+		
+		[Fact]
+		public void RunThatFindsNothingOrFailsLeavesNoRowsToExport()
+		{
+			using (Window window = Report())
+			{
+				window.Choose("comboBoxfun", "Display Hidden Maibox");
+				window.Run();
+				window.Select("exporttocsv");
+				window.Select("exporttoxml");
+				window.Select("getdg");
+				window.Choose("comboBoxfun", "Display Hidden Group");
+				window.Run();
+				window.Choose("comboBoxfun", "Display DistributionGroup Member");
+				window.Run();
+				window.Select("exporttocsv");
+				window.Select("exporttoxml");
+				Assert.Equal(new[] { "No data for exporting!", "No data for exporting!", "No data for exporting!", "No data for exporting!" }, window.Messages);
 				Assert.False(File.Exists(window.SaveAs));
 			}
 		}
