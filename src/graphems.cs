@@ -8,8 +8,11 @@ using System.Text;
 using System.IO;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Net.Mail;
+using System.Net.Configuration;
+using System.Configuration;
 
 namespace GraphEMS
 {
@@ -748,6 +751,7 @@ namespace GraphEMS
 					thislength = (int)g.MeasureString(comboBoxfun.Items[i].ToString(), comboBoxfun.Font).Width;
 					if (thislength > maxLength) maxLength = thislength;
 				}
+				g.Dispose();
 				this.comboBoxfun.DropDownWidth = maxLength;
 			}
 			//when click Get-DistributionGroup node, then show as below
@@ -788,6 +792,7 @@ namespace GraphEMS
 					thislength = (int)g.MeasureString(comboBoxfun.Items[i].ToString(), comboBoxfun.Font).Width;
 					if (thislength > maxLength) maxLength = thislength;
 				}
+				g.Dispose();
 				this.comboBoxfun.DropDownWidth = maxLength;
 			}
 			//when click Get-MailboxStatistics node, then show as below
@@ -1083,8 +1088,16 @@ namespace GraphEMS
 			// Out-String is appended so the result is a single string, which the callers split on
 			// their own delimiters.
 			pipeline.Commands.Add("Out-String");
-			Collection<PSObject> results = pipeline.Invoke();
-			runspace.Close();
+			Collection<PSObject> results;
+			//the runspace is closed also when the script fails
+			try
+			{
+				results = pipeline.Invoke();
+			}
+			finally
+			{
+				runspace.Close();
+			}
 			StringBuilder stringBuilder = new StringBuilder();
 			foreach (PSObject obj in results) 
 			{
@@ -1113,12 +1126,14 @@ namespace GraphEMS
 					splitContainer2.Panel2.Controls.Add(dataGridView1);
 					
 					// Each report ends every column with ',' and the last column with ',|', so '|'
-					// separates records and ',' separates cells. Element 0 is the header line and
+					// separates records and ',' separates cells (splitCells keeps a ',' inside a
+					// value in its cell). Element 0 is the header line and
 					// the element after the final '|' is leftover text, which the loop bounds
 					// skip.
 					string[] resultStringArray = resultString.Split('|');
 					//add a column head to DataTable with the DataGridView columns
 					string[] cols = resultStringArray[0].Split(',');
+					int[] colStarts = pieceStarts(cols);
 					// The header splits into one more piece than there are columns (the text after
 					// the last ','), so the last piece is dropped. For example, "Name, Sam, Smtp,"
 					// gives four pieces and three columns.
@@ -1130,7 +1145,7 @@ namespace GraphEMS
 					//add values to DataTable from ps execution result
 					for(int row = 1; row < resultStringArray.Length-1; row++)
 					{
-						string[] curRow = resultStringArray[row].Split(',');
+						string[] curRow = splitCells(resultStringArray[row], colStarts);
 						DataRow drow = dt.NewRow();
 						// Format-Table prints a line of dashes under the header, so it lands at
 						// the start of the first record's first cell. The dashes line is stripped
@@ -1188,6 +1203,38 @@ namespace GraphEMS
 			
 		}
 		
+		//split a record on the ',' that ends each cell: Format-Table starts each cell where its
+		//column's label starts, so a piece that starts elsewhere follows a ',' inside a value
+		private static string[] splitCells(string record, int[] colStarts)
+		{
+			string[] pieces = record.Split(',');
+			int[] starts = pieceStarts(pieces);
+			List<string> cells = new List<string>();
+			for (int i = 0; i < pieces.Length; i++)
+			{
+				//the piece after the last ',' is the leftover text, which the callers skip
+				int column = Array.IndexOf(colStarts, starts[i]);
+				if (i == 0 || i == pieces.Length - 1 || (column > 0 && column < colStarts.Length - 1)) cells.Add(pieces[i]);
+				else cells[cells.Count - 1] += "," + pieces[i];
+			}
+			return cells.ToArray();
+		}
+		
+		//where the text of each piece of a ','-split line starts, counted from the start of its line
+		private static int[] pieceStarts(string[] pieces)
+		{
+			int[] starts = new int[pieces.Length];
+			int position = 0;
+			for (int i = 0; i < pieces.Length; i++)
+			{
+				string line = pieces[i].Substring(pieces[i].LastIndexOf('\n') + 1);
+				if (line.Length < pieces[i].Length) position = 0;
+				starts[i] = position + line.Length - line.TrimStart(' ').Length;
+				position += line.Length + 1;
+			}
+			return starts;
+		}
+		
 		//get Exchange Server List, for most of the shells' parameter.
 		private void getServer()
 		{
@@ -1225,6 +1272,7 @@ namespace GraphEMS
 				thislength = (int)g.MeasureString(comboBoxserver.Items[i].ToString(), comboBoxserver.Font).Width;
 				if (thislength > maxLength) maxLength = thislength;
 			}
+			g.Dispose();
 			this.comboBoxserver.DropDownWidth = maxLength;
 			
 		}
@@ -1260,6 +1308,7 @@ namespace GraphEMS
 				thislength = (int)g.MeasureString(comboBoxdb.Items[i].ToString(), comboBoxdb.Font).Width;
 				if (thislength > maxLength) maxLength = thislength;
 			}
+			g.Dispose();
 			this.comboBoxdb.DropDownWidth = maxLength;
 		}
 		//get the specific ps and show the result
@@ -1514,11 +1563,12 @@ namespace GraphEMS
 		//mail the feedback of this window's Feedback box or of the Feedback window
 		internal static void sendFeedback(string sname, string semail, string ssubject, string smessage)
 		{
-			//the server comes from system.net/mailSettings in App.config
+			//the server and its account come from system.net/mailSettings in App.config
 			SmtpClient sc = new SmtpClient();
 			sc.UseDefaultCredentials = false;
 			sc.DeliveryMethod = SmtpDeliveryMethod.Network;
-			sc.Credentials = new System.Net.NetworkCredential("feedback.sender@mail.example","<smtp-password>");
+			SmtpSection smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+			sc.Credentials = new System.Net.NetworkCredential(smtp.Network.UserName, smtp.Network.Password);
 			
 			//初始化MailMessage instance 
 			MailMessage message = new MailMessage(new MailAddress("feedback.sender@mail.example"),new MailAddress("feedback.owner@mail.example")); 

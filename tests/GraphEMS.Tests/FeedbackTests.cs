@@ -24,6 +24,17 @@ namespace GraphEMS.Tests
 					writer.WriteLine("220 localhost");
 					for (string line = reader.ReadLine(); line != null && !line.StartsWith("QUIT"); line = reader.ReadLine())
 					{
+						//it asks for a login, and notes the account that the client gives
+						if (line.StartsWith("EHLO")) writer.WriteLine("250-AUTH LOGIN");
+						if (line.StartsWith("AUTH LOGIN"))
+						{
+							writer.WriteLine("334 VXNlcm5hbWU6");
+							string user = reader.ReadLine();
+							writer.WriteLine("334 UGFzc3dvcmQ6");
+							mail.AppendLine("Login: " + Decode(user) + " " + Decode(reader.ReadLine()));
+							writer.WriteLine("235 ok");
+							continue;
+						}
 						if (line.StartsWith("DATA"))
 						{
 							writer.WriteLine("354 go on");
@@ -35,6 +46,11 @@ namespace GraphEMS.Tests
 					return mail.ToString();
 				}
 			});
+		}
+		
+		private static string Decode(string base64)
+		{
+			return Encoding.UTF8.GetString(Convert.FromBase64String(base64));
 		}
 		
 		private static string Sent(Window window, Action send)
@@ -65,7 +81,7 @@ namespace GraphEMS.Tests
 		{
 			string[] parts = mail.Replace("\r", "").Split(new[] { "\n\n" }, 2, StringSplitOptions.None);
 			string subject = parts[0].Split('\n').Single(line => line.StartsWith("Subject: "));
-			return new[] { subject, Encoding.UTF8.GetString(Convert.FromBase64String(parts[1])) };
+			return new[] { subject, Decode(parts[1]) };
 		}
 		
 		[Fact]
@@ -75,6 +91,7 @@ namespace GraphEMS.Tests
 			{
 				Fill(window.Form, "Ann", "ann@x.example", "Grid", "Rows are great");
 				string mail = Sent(window, window.Get<Button>("button1").PerformClick);
+				Assert.StartsWith("Login: feedback.sender@mail.example tests' password" + Environment.NewLine, mail);
 				Assert.Equal(new[] { "Subject: Grid", "Name:Ann<br>FromAddress: ann@x.example<br>Rows are great" }, Read(mail));
 			}
 		}

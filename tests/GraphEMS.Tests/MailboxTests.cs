@@ -11,7 +11,7 @@ namespace GraphEMS.Tests
 			"{'Name':'DB1','Mailboxes':[{'Name':'Ann','PrimarySmtpAddress':'ann-lee@x.example','HiddenFromAddressListsEnabled':true,'MaxSendSize':'5MB','Permissions':[{'User':'bo'},{'User':'cy','IsInherited':true},{'User':'di','Deny':true}]}," +
 			"{'Name':'Bo','UseDatabaseQuotaDefaults':false,'IssueWarningQuota':'1GB','ProhibitSendQuota':'2GB','ProhibitSendReceiveQuota':'3GB','GrantSendOnBehalfTo':['Ann','Cy']}]}," +
 			"{'Name':'DB2','Mailboxes':[{'Name':'Cy','HiddenFromAddressListsEnabled':true,'ForwardingAddress':'Ann','RecipientLimits':'50'}]}]}," +
-			"{'Name':'EX2','Databases':[{'Name':'DB3','Mailboxes':[{'Name':'Di-Ann','HiddenFromAddressListsEnabled':true},{'Name':'Ed-Fox','HiddenFromAddressListsEnabled':true}]}]}]}";
+			"{'Name':'EX2','Databases':[{'Name':'DB3','Mailboxes':[{'Name':'Di-Ann','HiddenFromAddressListsEnabled':true},{'Name':'Fox, Ed','HiddenFromAddressListsEnabled':true}]}]}]}";
 		
 		public static string Rows(DataTable table)
 		{
@@ -19,7 +19,7 @@ namespace GraphEMS.Tests
 		}
 		
 		[Theory]
-		[InlineData("Display Hidden Maibox", "Name,SamAccountName,PrimarySmtpAddress", "Ann,Ann,ann-lee@x.example;Cy,Cy,;Di-Ann,Di-Ann,;Ed-Fox,Ed-Fox,")]
+		[InlineData("Display Hidden Maibox", "Name,SamAccountName,PrimarySmtpAddress", "Ann,Ann,ann-lee@x.example;Cy,Cy,;Di-Ann,Di-Ann,;Fox, Ed,Fox, Ed,")]
 		[InlineData("Display Custom Mailbox Size", "Name,SamAccountName,PrimarySmtpAddress,IssueWarningQuota(MB),ProhibitSendQuota(MB),ProhibitSendReceiveQuota(MB)", "Bo,Bo,,1024,2048,3072")]
 		[InlineData("Display Custom Message Size", "Name,SamAccountName,PrimarySmtpAddress,MaxSendSize,MaxReceiveSize", "Ann,Ann,ann-lee@x.example,5 MB (5242880 bytes),unlimited")]
 		[InlineData("Display Custom SendOnBehalfTo", "Name,SamAccountName,PrimarySmtpAddress,GrantSendOnBehalfTo", "Bo,Bo,,Ann; Cy")]
@@ -50,7 +50,7 @@ namespace GraphEMS.Tests
 				window.Choose("comboBoxserver", "EX2");
 				Assert.Equal(new[] { "All Mailbox Database", "DB3" }, window.Items("comboBoxdb"));
 				window.Run();
-				Assert.Equal(new[] { "Di-Ann", "Ed-Fox" }, window.Column(0));
+				Assert.Equal(new[] { "Di-Ann", "Fox, Ed" }, window.Column(0));
 				window.Choose("comboBoxserver", "EX1");
 				Assert.Equal(new[] { "All Mailbox Database", "DB1", "DB2" }, window.Items("comboBoxdb"));
 				window.Run();
