@@ -196,7 +196,7 @@ namespace GraphEMS
 									treeNode12});
 			this.treeViewems.Size = new System.Drawing.Size(205, 515);
 			this.treeViewems.TabIndex = 0;
-			this.treeViewems.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeView1_AfterSelect);
+			this.treeViewems.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeViewems_AfterSelect);
 			// 
 			// splitContainer2
 			// 
@@ -341,7 +341,7 @@ namespace GraphEMS
 			this.dataGridView1.TabIndex = 0;
 			this.dataGridView1.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.dataGridView1_DataBindingComplete);
 			this.dataGridView1.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dataGridView1_RowPostPaint);
-			this.dataGridView1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dataGridView1_KeyUp);
+			this.dataGridView1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dataGridView1_KeyDown);
 			// 
 			// menuStrip1
 			// 
@@ -709,7 +709,7 @@ namespace GraphEMS
 			Process.Start("iexplore.exe","http://projects.example/projects/graphems");
 		}
 		
-		private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
+		private void treeViewems_AfterSelect(object sender, TreeViewEventArgs e)
 		{
 			
 			// when click root node or Get Attributes, then show the welcome panel
@@ -1348,7 +1348,7 @@ namespace GraphEMS
 			}
 		}
 		//copy content of datagridview
-		private void dataGridView1_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void dataGridView1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if((e.KeyCode == Keys.C)&&(e.Modifiers==Keys.Control))  
             {
