@@ -1026,12 +1026,12 @@ namespace GraphEMS
 		}
 		
 		//to get the Exchange Management Tools version
-		private string getExversion(string exVersion)
+		private string getExversion(string scriptText)
 		{
 			Runspace runspace = RunspaceFactory.CreateRunspace();
 			runspace.Open();
 			Pipeline pipeline = runspace.CreatePipeline();
-			pipeline.Commands.AddScript(exVersion); 
+			pipeline.Commands.AddScript(scriptText); 
 			pipeline.Commands.Add("Out-String");
 			Collection<PSObject> results = pipeline.Invoke();
 			runspace.Close();
