@@ -1063,14 +1063,14 @@ namespace GraphEMS
 					// If the snap-in fails to load, the error goes into snapInException rather
 					// than being thrown. Without any snap-in the script runs with only core
 					// cmdlets and Exchange commands fail inside Invoke.
-					PSSnapInInfo info = rsConfig.AddPSSnapIn(
+					rsConfig.AddPSSnapIn(
 						"Microsoft.Exchange.Management.PowerShell.Admin",
 						out snapInException);
 					break;
 				} 
 				else if (tmpstrarray[i].Replace("-", "").Trim() == "Microsoft.Exchange.Management.PowerShell.E2010")
 				{
-					PSSnapInInfo info = rsConfig.AddPSSnapIn(
+					rsConfig.AddPSSnapIn(
 						"Microsoft.Exchange.Management.PowerShell.E2010",
 						out snapInException);
 					break;
@@ -1182,7 +1182,7 @@ namespace GraphEMS
 					label.Location = new Point(8,22);
 					label.AutoSize = true;
 					label.ForeColor = Color.Red;
-					label.Text = String.Format("There is No Result meet the shell!");
+					label.Text = "There is No Result meet the shell!";
 					splitContainer2.Panel2.Controls.Add(label);
 					dataGridView1.DataSource = null;
 				}
@@ -1255,14 +1255,11 @@ namespace GraphEMS
 			string resultstring = RunScript(psServerdb);
 			string[] resultstringarray = resultstring.Split('|');
 			
-			// With no servers, the split yields one element, so the array is empty and only the
+			// With no servers, the split yields one element, so the loop adds nothing and only the
 			// "All Mailbox Server" entry remains.
-			string[]servers = new string[resultstringarray.Length - 1];
 			for(int i = 0; i < resultstringarray.Length - 1; i++)
 			{
-				servers[i] = resultstringarray[i].Replace("Identity :","").Trim();
-				
-				comboBoxserver.Items.Add(servers[i]);
+				comboBoxserver.Items.Add(resultstringarray[i].Replace("Identity :","").Trim());
 			}
 			int maxLength = comboBoxserver.Width;
 			int thislength = 0;
@@ -1292,12 +1289,9 @@ namespace GraphEMS
 			psServerdb = "Get-MailboxDatabase " + tmppar + "| fl @{label='Identity';expression={$_.Identity.toString()+'|'}}";
 			string resultstring = RunScript(psServerdb);
 			string[] resultstringarray = resultstring.Split('|');
-			string[]servers = new string[resultstringarray.Length - 1];
 			for(int i = 0; i < resultstringarray.Length - 1; i++)
 			{
-				servers[i] = resultstringarray[i].Replace("Identity :","").Trim();
-				
-				comboBoxdb.Items.Add(servers[i]);
+				comboBoxdb.Items.Add(resultstringarray[i].Replace("Identity :","").Trim());
 			}
 			
 			int maxLength = comboBoxdb.Width;
@@ -1519,7 +1513,7 @@ namespace GraphEMS
 	            // A cancelled dialog leaves FileName empty, so nothing is written.
 	            if (destFilename.Length != 0)
 	            {
-	                dt.WriteXml(saveDlg.FileName.ToString());
+	                dt.WriteXml(destFilename);
 	            }
         	}
         }
