@@ -882,7 +882,7 @@ namespace GraphEMS
 				{
 					if (ctrl.Name == "customInput")
 					{
-						pscommand = ((TextBox)ctrl).Text;
+						pscommand = ctrl.Text;
 						break;
 					}
 				}
@@ -1010,7 +1010,7 @@ namespace GraphEMS
 					{
 						if (ctrl.Name == "groupName")
 						{
-							tmpmemberName = ((TextBox)ctrl).Text;
+							tmpmemberName = ctrl.Text;
 							break;
 						}
 					}
@@ -1194,8 +1194,8 @@ namespace GraphEMS
 				{
 					if (ctrl.Name == "customOutput")
 					{
-						((TextBox)ctrl).Text = resultString;
-						((TextBox)ctrl).ForeColor = Color.Black;
+						ctrl.Text = resultString;
+						ctrl.ForeColor = Color.Black;
 						break;
 					}
 				}
@@ -1323,8 +1323,8 @@ namespace GraphEMS
 					{
 						if (ctrl.Name == "customOutput")
 						{
-							((TextBox)ctrl).Text = string.Format("\r\nError in script : {0}\r\n", ex.Message);
-							((TextBox)ctrl).ForeColor = System.Drawing.Color.Red;
+							ctrl.Text = string.Format("\r\nError in script : {0}\r\n", ex.Message);
+							ctrl.ForeColor = System.Drawing.Color.Red;
 							break;
 						}
 					}
